@@ -51,13 +51,11 @@ namespace UnityEngine
         private static List<Routine> mRoutines = new List<Routine>();
         public GameObject gameObject;
 
-        internal void Call(string methodName, object[] args)
+        // Calls this component's method of that name, public or not, where it has one.
+        internal object Call(string methodName, object[] args)
         {
             MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (method != null)
-            {
-                method.Invoke(this, args);
-            }
+            return method != null ? method.Invoke(this, args) : null;
         }
 
         public void StartCoroutine(IEnumerator routine)
@@ -67,8 +65,7 @@ namespace UnityEngine
 
         public void StartCoroutine(string methodName, object value)
         {
-            MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            Start((IEnumerator)method.Invoke(this, new object[] { value }), methodName);
+            Start((IEnumerator)Call(methodName, new object[] { value }), methodName);
         }
 
         public void StopCoroutine(string methodName)
