@@ -151,8 +151,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0)
         {
-            string value;
-            return mValues.TryGetValue(key, out value) ? int.Parse(value) : defaultValue;
+            return int.Parse(GetString(key, defaultValue.ToString()));
         }
 
         public static void SetInt(string key, int value)
