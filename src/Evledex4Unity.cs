@@ -4,14 +4,14 @@ using System;
 public class Evledex4Unity
 {
 
-    private readonly string AdndroidAdPackageName = "com.offsdk.OffSdkApi";
+    private readonly string AndroidAdClassName = "com.offsdk.OffSdkApi";
     private readonly string UnityPlayerName = "com.unity3d.player.UnityPlayer";
     private readonly string AndroidPayClassName = "com.off.OffPaySdk2.OffPayApi";
     private static Evledex4Unity mInstance;
     //Android sdk
     private AndroidJavaClass mAndroidAdClass = null;
     private AndroidJavaClass mAndroidPayClass = null;
-    private AndroidJavaObject mAdnroidGameObj = null;
+    private AndroidJavaObject mAndroidGameObj = null;
     private AndroidJavaObject mActivity = null;
 
     public static Evledex4Unity Instance
@@ -29,7 +29,7 @@ public class Evledex4Unity
     private void Init()
     {
         if (null == mAndroidAdClass)
-            mAndroidAdClass = new AndroidJavaClass(AdndroidAdPackageName);
+            mAndroidAdClass = new AndroidJavaClass(AndroidAdClassName);
         if (null == mAndroidPayClass)
             mAndroidPayClass = new AndroidJavaClass(AndroidPayClassName);
         if (null == mActivity)
