@@ -46,10 +46,10 @@ public class AdVedioCallBack : MonoBehaviour
 
     public void DelayShow()
     {
-        StartCoroutine(IDealy());
+        StartCoroutine(IEDelayShow());
     }
 
-    IEnumerator IDealy()
+    IEnumerator IEDelayShow()
     {
 
         yield return new WaitForSeconds(4.0f);
