@@ -47,18 +47,18 @@ public class Evledex4Unity
         {
             mAndroidPayClass.CallStatic("onCreate", mActivity);
         }
-        GameObject tmpCallbackGameObject = new GameObject();
-        tmpCallbackGameObject.name = "AdVedioCallBack";
-        SetHandleName(tmpCallbackGameObject.name);
-        tmpCallbackGameObject.AddComponent<AdVedioCallBack>();
+        GameObject adCallbackGameObject = new GameObject();
+        adCallbackGameObject.name = "AdVedioCallBack";
+        SetHandleName(adCallbackGameObject.name);
+        adCallbackGameObject.AddComponent<AdVedioCallBack>();
 
-        GameObject tmpCallbackGameObject2 = new GameObject();
-        tmpCallbackGameObject2.name = "PayCallback";
+        GameObject payCallbackGameObject = new GameObject();
+        payCallbackGameObject.name = "PayCallback";
         if (mAndroidPayClass != null)
         {
-            mAndroidPayClass.CallStatic("setHandleName", tmpCallbackGameObject2.name);
+            mAndroidPayClass.CallStatic("setHandleName", payCallbackGameObject.name);
         }
-        tmpCallbackGameObject2.AddComponent<AdPayCallback>();
+        payCallbackGameObject.AddComponent<AdPayCallback>();
 
         RecordTimes();
     }
