@@ -25,15 +25,14 @@ public class AdPayCallback : MonoBehaviour
         Debug.Log("+++AdPayCallback handleResult: " + result);
         if (!string.IsNullOrEmpty(result))
         {
-            char[] sp = { ',' };
-            string[] tmp = result.Split(sp);
-            if (tmp[0].Equals("1"))
+            string[] fields = result.Split(',');
+            if (fields[0].Equals("1"))
             {
-                Debug.Log("+++AdPayCallback payid : " + tmp[1]);
-                Debug.Log("+++AdPayCallback payStr : " + tmp[2]);
+                Debug.Log("+++AdPayCallback payid : " + fields[1]);
+                Debug.Log("+++AdPayCallback payStr : " + fields[2]);
                 if (callback != null)
                 {
-                    callback(int.Parse(tmp[1]), tmp[2]);
+                    callback(int.Parse(fields[1]), fields[2]);
                     callback = null;
                 }
 
