@@ -166,8 +166,7 @@ public class Evledex4Unity
 
     public int GetBonusCount()
     {
-        int count = PlayerPrefs.GetInt("BonusCount", 0);
-        return count;
+        return PlayerPrefs.GetInt("BonusCount", 0);
     }
 
     public bool IsNextDay()
@@ -208,22 +207,19 @@ public class Evledex4Unity
     public int GetCashPurchaseTimes(int index)
     {
         Debug.Log("+++ GetCashPurchaseTimes: " + index);
-        int count = PlayerPrefs.GetInt("CashPurchaseTimes" + index, 0);
-        return count;
+        return PlayerPrefs.GetInt("CashPurchaseTimes" + index, 0);
     }
 
     public int GetGoldPurchaseTimes(int index)
     {
         Debug.Log("+++ GetGoldPurchaseTimes: " + index);
-        int count = PlayerPrefs.GetInt("GoldPurchaseTimes" + index, 0);
-        return count;
+        return PlayerPrefs.GetInt("GoldPurchaseTimes" + index, 0);
     }
 
     public int GetPackagePurchaseTimes(int index)
     {
         Debug.Log("+++ GetPackagePurchaseTimes: " + index);
-        int count = PlayerPrefs.GetInt("PackagePurchaseTimes" + index, 0);
-        return count;
+        return PlayerPrefs.GetInt("PackagePurchaseTimes" + index, 0);
     }
 
     public void AddCashPurchaseTimes(int index)
