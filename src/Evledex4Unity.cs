@@ -191,8 +191,7 @@ public class Evledex4Unity
     public void SetBonusCount()
     {
         Debug.Log("+++  SetBonusCount");
-        DateTime today = DateTime.Now;
-        PlayerPrefs.SetString("LastBonusDataTime", today.ToString());
+        PlayerPrefs.SetString("LastBonusDataTime", DateTime.Now.ToString());
         int count = PlayerPrefs.GetInt("BonusCount", 0);
         count++;
         PlayerPrefs.SetInt("BonusCount", count);
